@@ -1,0 +1,29 @@
+/*
+ * Loads a StartApp ad at start; on back-key release the SDK handles it first, and the app quits
+ * only if it declines.
+ */
+using UnityEngine;
+
+public class StartAppBackPlugin : MonoBehaviour
+{
+    void Start()
+    {
+        StartApp.StartAppWrapper.loadAd();
+    }
+
+    void Update()
+    {
+        if (Input.GetKeyUp(KeyCode.Escape))
+        {
+            if (!StartApp.StartAppWrapper.onBackPressed(this.gameObject.name))
+            {
+                this.exit();
+            }
+        }
+    }
+
+    private void exit()
+    {
+        Application.Quit();
+    }
+}
