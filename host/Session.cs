@@ -44,6 +44,7 @@ public class Session
 		{
 			var words = command.Trim().Split(' ', 2);
 			var argument = words.Length > 1 ? words[1].Trim() : "";
+			SceneManager.StartNew();
 			try
 			{
 				switch (words[0])

@@ -54,13 +54,8 @@ namespace UnityEngine.SceneManagement
 			frame++;
 			Time.deltaTime = step * Time.timeScale;
 			clock += Time.deltaTime;
-			var behaviours = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
-			foreach (var behaviour in behaviours.Where(b => !b.started && b.isActiveAndEnabled).ToList())
-			{
-				behaviour.started = true;
-				behaviour.Call("Start");
-			}
-			foreach (var behaviour in behaviours)
+			StartNew();
+			foreach (var behaviour in objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList())
 				if (behaviour.started && behaviour.isActiveAndEnabled && !destroyed.Contains(behaviour.gameObject))
 					behaviour.Call("Update");
 			foreach (var routine in routines.ToList())
@@ -74,6 +69,18 @@ namespace UnityEngine.SceneManagement
 			destroyed.Clear();
 			if (requested is int index)
 				LoadScene(index);
+		}
+
+		// Start for each active, enabled behaviour that has not started: before its first Update, and
+		// before the host hands it the player's input.
+		public static void StartNew()
+		{
+			foreach (var behaviour in objects.SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => !b.started).ToList())
+				if (behaviour.isActiveAndEnabled)
+				{
+					behaviour.started = true;
+					behaviour.Call("Start");
+				}
 		}
 
 		static void Remove(GameObject gameObject)
