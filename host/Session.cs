@@ -80,16 +80,17 @@ public class Session
 	{
 		int dot = button.LastIndexOf('.');
 		string objectName = dot < 0 ? null : button.Substring(0, dot), method = button.Substring(dot + 1);
-		var script = SceneManager.objects
+		var (script, handler) = SceneManager.objects
 			.Where(o => o.activeInHierarchy && (objectName == null || o.name == objectName))
 			.SelectMany(o => o.GetComponents<MonoBehaviour>())
-			.Where(b => b.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes) is MethodInfo m && m.DeclaringType.Assembly != typeof(MonoBehaviour).Assembly)
-			.OrderBy(b => !b.GetType().Name.ToLower().Contains("manager"))
+			.Select(b => (b, m: b.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes)))
+			.Where(p => p.m != null && p.m.DeclaringType.Assembly != typeof(MonoBehaviour).Assembly)
+			.OrderBy(p => !p.b.GetType().Name.ToLower().Contains("manager"))
 			.FirstOrDefault();
-		if (script == null)
+		if (handler == null)
 			screen.WriteLine("no button " + button);
 		else
-			script.GetType().GetMethod(method, Type.EmptyTypes).Invoke(script, null);
+			handler.Invoke(script, null);
 	}
 
 	// The back key: down for one frame, up the next.
