@@ -293,8 +293,8 @@ public class CarAI : MonoBehaviour
     /// <summary>
     /// Picks one of the first five trafic prefabs and a random lane, and spawns the car 20 units
     /// past that lane's target, but only if the lane's target_collision reports collision true.
-    /// Otherwise nothing spawns and newtrafic stays false, so Update tries again next frame. In
-    /// either case a wait of sec seconds is started.
+    /// Otherwise nothing spawns and newtrafic stays false, so Update tries again next frame. A wait
+    /// of sec seconds is started only after a spawn.
     /// </summary>
     public void trafic_instanshhate()
     {
@@ -328,7 +328,10 @@ public class CarAI : MonoBehaviour
                 newtrafic = true;
             }
         }
-        StartCoroutine(trafic_instsnshate(sec));
+        if (newtrafic == true)
+        {
+            StartCoroutine(trafic_instsnshate(sec));
+        }
     }
     /// <summary>
     /// Clears newtrafic after the given delay, which lets Update spawn the next car.

@@ -77,7 +77,7 @@ public class Gamemanager : MonoBehaviour {
 
 	void Update () {
 		if (Input.GetKeyDown (KeyCode.Escape) && !loadingBar.isActiveAndEnabled && !panal_compleate.activeSelf && !Panal_levelfaild.activeSelf) {
-			if (!escape) {
+			if (!panal_pause.activeSelf) {
 				pause ();
 				escape = true;
 			} else {

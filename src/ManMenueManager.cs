@@ -64,7 +64,7 @@ public class ManMenueManager : MonoBehaviour {
 
 	#endregion
 	void Update () {
-		if (Input.GetKeyDown(KeyCode.Escape) && man_panal.activeSelf) {
+		if (Input.GetKeyDown(KeyCode.Escape) && (man_panal.activeSelf || stage_panal.activeSelf)) {
 			if (stage_panal.activeSelf) {
 				man_panal.SetActive (true);
 				stage_panal.SetActive (false);

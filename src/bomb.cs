@@ -21,10 +21,8 @@ public class bomb : MonoBehaviour {
 	void Update () {
 
 		transform.Rotate(0f,5f,0f);
-		if (transform.position.x > 6) {
-			if (transform.position.x < -6) {
-				Destroy (gameObject);
-			}
+		if (transform.position.x > 6 || transform.position.x < -6) {
+			Destroy (gameObject);
 		}
 		if (transform.position.z < truckB.position.z) {
 			StartCoroutine (DestoryCoin (2));

@@ -253,7 +253,8 @@ public class GameTests
 		int left = InLeftLane(), all = Traffic().Count;
 		session.Do("wait 10");
 		Assert.Equal(left, InLeftLane());
-		Assert.True(Traffic().Count > all + 5);
+		// One car each sec (0.5 here) at most, though the blocked lane's tries fail in between.
+		Assert.InRange(Traffic().Count, all + 6, all + 21);
 		session.Do("part left " + Traffic()[0].name, "wait 15");
 		Assert.True(InLeftLane() > left);
 	}
