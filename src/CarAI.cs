@@ -27,7 +27,7 @@ public class CarAI : MonoBehaviour
     public Transform[] coin;
     public Transform Bomb;
     /// <summary>
-    /// True while a traffic wait is running; the trafic_instsnshate coroutine clears it after sec
+    /// True while a traffic wait is running; the trafic_time coroutine clears it after sec
     /// seconds.
     /// </summary>
     bool newtrafic;
@@ -67,7 +67,7 @@ public class CarAI : MonoBehaviour
     public GameObject manCamere;
     public GameObject mainstering;
     float firstPosition;
-    float secomdPosition;
+    float secondPosition;
     float difference;
     bool coininstance, bombinstance;
     [HideInInspector]
@@ -79,7 +79,7 @@ public class CarAI : MonoBehaviour
     public float Minspeed = 0.5f;
     public float Maxspeed = 10f;
     public float speed = 0.5f;
-    float max_sreering = 80f;
+    float max_steering = 80f;
     /// <summary>
     /// False while the brake is held; it drives the brake zoom of the car body and the 0.8 per
     /// second brake deceleration.
@@ -88,7 +88,7 @@ public class CarAI : MonoBehaviour
     /// <summary>
     /// Index of the flare currently shown; it starts at 1, so flare 1 is the first one visible.
     /// </summary>
-    int i = 1;
+    int flare = 1;
     // Start is called before the first frame update
     void Start()
     {
@@ -178,8 +178,7 @@ public class CarAI : MonoBehaviour
             }
         }
         // The speedometer shows speed times 50, so 0.5 reads 25 and a Maxspeed of 10 reads 500.
-        int s = Mathf.RoundToInt(speed * 50);
-        acclaration_12.text = s.ToString();
+        acclaration_12.text = Mathf.RoundToInt(speed * 50).ToString();
         // After a crash, speed drops 0.01 per frame rather than per second, and the car slides
         // forward that far each frame. Starting from the 0.5 set in OnCollisionEnter, the slide
         // lasts 50 frames. The camera rolls 5 degrees per frame until it is past 90.
@@ -230,18 +229,18 @@ public class CarAI : MonoBehaviour
             }
             if (psusepress == false && gameover == false && speed > 0)
             {
-                // dh is the z component of the wheel's rotation quaternion, not an angle, so it
+                // wheelTurn is the z component of the wheel's rotation quaternion, not an angle, so it
                 // stays within -1 to 1. For example, 0.2 moves the car 0.1 toward negative x per
                 // frame, leans the body 0.8 degrees and turns the wheel to 10 degrees.
-                float dh = mainstering.transform.rotation.z;
-                transform.position = new Vector3(transform.position.x + dh * -0.5f, transform.position.y, transform.position.z + speed * Time.deltaTime * 30);
-                car_body.transform.localEulerAngles = new Vector3(0, 0, dh * 4);
-                Carbody.position = new Vector3(carBodyPosition + dh * 4, car_body.transform.position.y, car_body.transform.position.z);
+                float wheelTurn = mainstering.transform.rotation.z;
+                transform.position = new Vector3(transform.position.x + wheelTurn * -0.5f, transform.position.y, transform.position.z + speed * Time.deltaTime * 30);
+                car_body.transform.localEulerAngles = new Vector3(0, 0, wheelTurn * 4);
+                Carbody.position = new Vector3(carBodyPosition + wheelTurn * 4, car_body.transform.position.y, car_body.transform.position.z);
                 if (steering[sA].transform.rotation.z < 30)
                 {
                     if (steering[sA].transform.rotation.z > -20)
                     {
-                        steering[sA].transform.localEulerAngles = new Vector3(0, 0, dh * 50);
+                        steering[sA].transform.localEulerAngles = new Vector3(0, 0, wheelTurn * 50);
                     }
                 }
             }
@@ -330,13 +329,13 @@ public class CarAI : MonoBehaviour
         }
         if (newtrafic == true)
         {
-            StartCoroutine(trafic_instsnshate(sec));
+            StartCoroutine(trafic_time(sec));
         }
     }
     /// <summary>
     /// Clears newtrafic after the given delay, which lets Update spawn the next car.
     /// </summary>
-    IEnumerator trafic_instsnshate(float sec)
+    IEnumerator trafic_time(float sec)
     {
         yield return new WaitForSeconds(sec);
         newtrafic = false;
@@ -364,20 +363,16 @@ public class CarAI : MonoBehaviour
     /// </summary>
     void steringRoutation()
     {
+        secondPosition = Input.acceleration.x;
+        difference = secondPosition - firstPosition;
+        firstPosition = secondPosition;
+        if (difference > 0.005f)
         {
-            {
-                secomdPosition = Input.acceleration.x;
-                difference = secomdPosition - firstPosition;
-                firstPosition = secomdPosition;
-                if (difference > 0.005f)
-                {
-                    steering[sA].transform.rotation = transform.rotation * Quaternion.Euler(0, 0, -Input.acceleration.x * 80);
-                }
-                if (difference < -0.005f)
-                {
-                    steering[sA].transform.rotation = transform.rotation * Quaternion.Euler(0, 0, -Input.acceleration.x * 80);
-                }
-            }
+            steering[sA].transform.rotation = transform.rotation * Quaternion.Euler(0, 0, -Input.acceleration.x * max_steering);
+        }
+        if (difference < -0.005f)
+        {
+            steering[sA].transform.rotation = transform.rotation * Quaternion.Euler(0, 0, -Input.acceleration.x * max_steering);
         }
     }
     /// <summary>
@@ -421,17 +416,17 @@ public class CarAI : MonoBehaviour
         int number_of_lane = Random.Range(0, 3);
         if (number_of_lane == 0)
         {
-            Instantiate(Bomb, new Vector3(target[number_of_lane].position.x + -1.5f, 0.2f, target[number_of_lane].position.z + 15), Quaternion.identity);
+            Instantiate(Bomb, new Vector3(target[number_of_lane].position.x - 1.5f, 0.2f, target[number_of_lane].position.z + 15), Quaternion.identity);
             bombinstance = true;
         }
         if (number_of_lane == 1)
         {
-            Instantiate(Bomb, new Vector3(target[number_of_lane].position.x + -1.5f, 0.2f, target[number_of_lane].position.z + 15), Quaternion.identity);
+            Instantiate(Bomb, new Vector3(target[number_of_lane].position.x - 1.5f, 0.2f, target[number_of_lane].position.z + 15), Quaternion.identity);
             bombinstance = true;
         }
         if (number_of_lane == 2)
         {
-            Instantiate(Bomb, new Vector3(target[number_of_lane].position.x + -1.5f, 0.2f, target[number_of_lane].position.z + 15), Quaternion.identity);
+            Instantiate(Bomb, new Vector3(target[number_of_lane].position.x - 1.5f, 0.2f, target[number_of_lane].position.z + 15), Quaternion.identity);
             bombinstance = true;
         }
         StartCoroutine(bomb_time());
@@ -503,7 +498,7 @@ public class CarAI : MonoBehaviour
         print("speed" + sec);
     }
     /// <summary>
-    /// Hides every flare except index i and starts the next 2.5 second step; with three flares the
+    /// Hides every flare except index flare and starts the next 2.5 second step; with three flares the
     /// one shown goes 1, 2, 0, 1 and so on.
     /// </summary>
     void activeFlares()
@@ -513,7 +508,7 @@ public class CarAI : MonoBehaviour
         StartCoroutine(falreTime());
         for (int i = 0; i < falres.Length; i++)
         {
-            if (this.i != i)
+            if (flare != i)
             {
                 falres[i].SetActive(false);
             }
@@ -522,18 +517,18 @@ public class CarAI : MonoBehaviour
     }
 
     /// <summary>
-    /// After 2.5 seconds, advances i with wraparound and shows that flare, then calls activeFlares,
+    /// After 2.5 seconds, advances flare with wraparound and shows that flare, then calls activeFlares,
     /// which hides the rest and schedules the next step, so the cycle never ends.
     /// </summary>
     IEnumerator falreTime()
     {
         yield return new WaitForSeconds(2.5f);
-        i = i + 1;
-        if (i == falres.Length)
+        flare = flare + 1;
+        if (flare == falres.Length)
         {
-            i = 0;
+            flare = 0;
         }
-        falres[i].SetActive(true);
+        falres[flare].SetActive(true);
         activeFlares();
 
     }
