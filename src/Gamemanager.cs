@@ -47,11 +47,11 @@ public class Gamemanager : MonoBehaviour {
 	bool next_level=false;
 	bool restart_levelboo=false;
 	bool soundCrash=false;
-	bool volume_1=false;
+	bool volume_waiting=false;
 	bool escape=false;
 	bool game_over=false;
 	private int level_count;
-	private float speed_1;
+	private float pause_speed;
 	[HideInInspector]
 	public int steringActive=0;
 	private bool acclerator_dwn_press;
@@ -90,9 +90,9 @@ public class Gamemanager : MonoBehaviour {
 				if (!game_compleat) {
 					hit_sound.pitch += 0.005f;
 					hit_sound.volume = 1;
-					if (!volume_1) {
+					if (!volume_waiting) {
 						StartCoroutine (volume ());
-						volume_1 = true;
+						volume_waiting = true;
 					}
 				}
 			}
@@ -120,7 +120,7 @@ public class Gamemanager : MonoBehaviour {
 					}
 				} if (restartadd) {
 					restartadd = false;
-					MonoBehaviour.print ("next adds");
+					print ("next adds");
 					AdsManager.Instance.ShowUnityAds ();
 				}
 			}
@@ -233,7 +233,7 @@ public class Gamemanager : MonoBehaviour {
 
 	//Pause game
 	public void pause(){
-        speed_1 = truck.speed;
+        pause_speed = truck.speed;
 
         truck.speed = 0;
 		hit_sound.PlayOneShot (button_sound);
@@ -251,7 +251,7 @@ public class Gamemanager : MonoBehaviour {
 		Time.timeScale = 1;
 		truck.psusepress = false;
 
-        truck.speed = speed_1;
+        truck.speed = pause_speed;
 
     }
 
@@ -377,7 +377,7 @@ public class Gamemanager : MonoBehaviour {
 		yield return new WaitForSeconds (3);
 		hit_sound.pitch = 1f;
 		hit_sound.volume = .5f;
-		volume_1 = false;
+		volume_waiting = false;
 	}
 
 	#endregion
