@@ -44,7 +44,7 @@ public class ManMenueManager : MonoBehaviour {
 			Sound_Source.PlayOneShot (game_sound);
 		}
 		LockOrUnlockCheck ();
-		initlizePlayerPrafrance ();
+		initializePlayerPrefs ();
 		ScoreText.text = PlayerPrefs.GetInt ("totalScore").ToString ();
 		AdsManager.Instance.HideAllAdsExclBanner ();
 
@@ -275,7 +275,7 @@ public class ManMenueManager : MonoBehaviour {
 		StartCoroutine (play_game ());
 	}
 
-	void initlizePlayerPrafrance(){
+	void initializePlayerPrefs(){
 		if (!PlayerPrefs.HasKey ("un_lock")) {
 			PlayerPrefs.SetInt ("un_lock",1);
 		}
