@@ -25,7 +25,7 @@ public class bomb : MonoBehaviour {
 			Destroy (gameObject);
 		}
 		if (transform.position.z < truckB.position.z) {
-			StartCoroutine (DestoryCoin (2));
+			StartCoroutine (DestroyBomb (2));
 		}
 	}
 	bool collision;
@@ -46,7 +46,7 @@ public class bomb : MonoBehaviour {
 		}
 	}
 
-	IEnumerator DestoryCoin(float sec){
+	IEnumerator DestroyBomb(float sec){
 		yield return new WaitForSeconds (sec);
 		Destroy (gameObject);
 	}
