@@ -15,9 +15,9 @@ public class StartAppBackPlugin : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            if (!StartApp.StartAppWrapper.onBackPressed(this.gameObject.name))
+            if (!StartApp.StartAppWrapper.onBackPressed(gameObject.name))
             {
-                this.exit();
+                exit();
             }
         }
     }
