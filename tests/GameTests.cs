@@ -1,5 +1,5 @@
-// One test for each of the game's jobs, then the rules that they rest on. Each starts the game
-// through the host with nothing saved and plays it as a player's session would.
+// One test for each thing the game does for a player, then the rules that they rest on. Each
+// starts the game through the host with nothing saved and plays it as a player's session would.
 using System;
 using System.Collections.Generic;
 using System.IO;
